@@ -8,8 +8,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 #endregion
 
 namespace Flood
@@ -1431,7 +1429,7 @@ namespace Flood
             #region Scrolling Images
             if (gameState == GameState.Instruct && !instructTimed)
             {
-                instructTime = gameTime.TotalRealTime;
+                instructTime = gameTime.TotalGameTime;
                 instructTimed = true;
             }
 
@@ -1441,7 +1439,7 @@ namespace Flood
                 // The slide advances when the whole seconds since instructTime are one more than
                 // the current index. With 2.3 s elapsed and index 1, for example, 2 - 1 == 1, so
                 // the index moves to 2.
-                if ((gameTime.TotalRealTime - instructTime).Seconds - instructTimeCount == 1)
+                if ((gameTime.TotalGameTime - instructTime).Seconds - instructTimeCount == 1)
                 {
                     instructTimeCount++;
                 }
@@ -1470,7 +1468,7 @@ namespace Flood
 
             // Everything is drawn in one alpha-blended batch. Later draws, such as the pause
             // overlay and menu text, cover earlier ones.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // Draw images and fonts for the game
             if (gameState == GameState.Game || gameState == GameState.Pause)
