@@ -278,14 +278,14 @@ namespace Flood
         /// </summary>
         public bool assignCont2()
         {
-            // This loop spins within one Update call and reads the pads directly. It leaves only
-            // when another controller presses Start or player one presses B.
-            while (!assigned2)
+            // This is checked once a frame, as the pads' states refresh only between frames. The
+            // wait goes on until another controller presses Start or player one presses B.
+            if (!assigned2)
             {
                 // Check for the B button
                 State = GamePad.GetState(player);
 
-                // B needs a fresh press against Previous, which this loop keeps updating itself. A
+                // B needs a fresh press against Previous, which this check keeps updating itself. A
                 // B held from the menu does not cancel at once.
                 if (State.Buttons.B == ButtonState.Pressed &&
                 Previous.Buttons.B == ButtonState.Released)
@@ -1519,7 +1519,7 @@ namespace Flood
                     spriteBatch.DrawString(smallMenuFont, "Turn: " + turn + "/" + MAXTURN, new Vector2((int)(safeRect.Width * 0.35), (int)(safeRect.Height * 0.15)), Color.Red);
                 }
 
-                // draw player pic
+                // draw player pic and name
                 // draw turns
                 else
                 {
@@ -1529,6 +1529,8 @@ namespace Flood
                     spriteBatch.DrawString(menuFont, "Turn: " + turn2 + "/" + MAXTURN, new Vector2((int)(safeRect.Width * 0.6), (int)(safeRect.Height * 0.875)), Color.Red);
                     spriteBatch.Draw(gamerPic1, new Vector2((int)(safeRect.Width * 0.325), (int)(safeRect.Height * 0.1)), Color.White);
                     spriteBatch.Draw(gamerPic2, new Vector2((int)(safeRect.Width * 0.725), (int)(safeRect.Height * 0.1)), Color.White);
+                    spriteBatch.DrawString(font, p1name, new Vector2((int)(safeRect.Width * 0.325), (int)(safeRect.Height * 0.1) + gamerPic1.Height), Color.Red);
+                    spriteBatch.DrawString(font, p2name, new Vector2((int)(safeRect.Width * 0.725), (int)(safeRect.Height * 0.1) + gamerPic2.Height), Color.Red);
                 }
 
                 // draw end color
