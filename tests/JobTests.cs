@@ -124,7 +124,6 @@ namespace Flood.Tests
                 Assert.Equal("mainMenu", play.State);
 
                 play.Choose(3);
-                play.Frame();
                 Assert.Equal("GetP2", play.State);
                 play.Press(2, "start");
                 Assert.Equal("Game", play.State);
