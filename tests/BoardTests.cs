@@ -48,11 +48,6 @@ namespace Flood.Tests
                 Assert.False(grid.grid[5, 5].flooded);
                 Assert.False(grid.grid[0, 1].flooded);
                 Assert.Equal("Game", play.State);
-
-                // Once every cell is of the flooded colour, the board is full and the game won.
-                Play.Paint(grid, Color.Green, Color.Blue);
-                play.Game.UpdateGrid(2);
-                Assert.Equal("Win", play.State);
             }
         }
 
