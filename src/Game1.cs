@@ -159,6 +159,11 @@ namespace Flood
         {
             //Loading Sprites
             defaultPic = Content.Load<Texture2D>("Sprites\\unknown");
+            // Reset calls LoadContent again, so the previous batch is disposed first.
+            if (spriteBatch != null)
+            {
+                spriteBatch.Dispose();
+            }
             spriteBatch = new SpriteBatch(GraphicsDevice); //Create a new SpriteBatch, which 
                                                            //can be used to draw textures.
             //Loading Fonts
@@ -1279,6 +1284,7 @@ namespace Flood
                 {
                     if (p2Previous.Buttons.Start == ButtonState.Released)
                     {
+                        Reset();
                         gameState = GameState.mainMenu;
                         CheckMenu();
                     }
@@ -1412,7 +1418,8 @@ namespace Flood
                         screamSound.Play();
                         laughSound.Play();
                         // In the race, time-out ranks players by their flooded tile counts. These
-                        // counts come from the last UpdateScore and UpdateScore2 calls.
+                        // counts come from the last UpdateScore and UpdateScore2 calls. A tie has
+                        // no winner and ends on the game-over screen.
                         if (flooded1 > flooded2)
                         {
                             gameState = GameState.P1Win;
@@ -1421,8 +1428,17 @@ namespace Flood
                         {
                             gameState = GameState.P2Win;
                         }
+                        else
+                        {
+                            gameState = GameState.Lose;
+                        }
                         CheckMenu();
                     }
+                }
+                // the clock stands still while paused: the paused time moves the start on
+                else if (gameState == GameState.Pause)
+                {
+                    timeStart += gameTime.ElapsedGameTime;
                 }
             }
 

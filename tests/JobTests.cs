@@ -105,10 +105,18 @@ namespace Flood.Tests
                 Assert.Equal("Game", play.State);
                 Assert.Equal(45, play.Get<int>("timeLeft"));
 
-                play.UpdateAt(play.Get<TimeSpan>("timeStart") + TimeSpan.FromSeconds(44.5));
+                TimeSpan start = play.Get<TimeSpan>("timeStart");
+                play.UpdateAt(start + TimeSpan.FromSeconds(44.5));
                 Assert.Equal(1, play.Get<int>("timeLeft"));
                 Assert.Equal("Game", play.State);
-                play.UpdateAt(play.Get<TimeSpan>("timeStart") + TimeSpan.FromSeconds(45));
+
+                // Ten seconds in the pause menu leave the clock where it stood.
+                play.Press(1, "start");
+                play.UpdateAt(start + TimeSpan.FromSeconds(54.5), TimeSpan.FromSeconds(10));
+                play.Press(1, "start");
+                play.UpdateAt(start + TimeSpan.FromSeconds(54.5));
+                Assert.Equal("Game", play.State);
+                play.UpdateAt(start + TimeSpan.FromSeconds(57));
                 Assert.Equal("Lose", play.State);
             }
         }
@@ -149,6 +157,22 @@ namespace Flood.Tests
                 play.Press(2, "x");
                 play.UpdateAt(play.Get<TimeSpan>("timeStart") + TimeSpan.FromSeconds(45));
                 Assert.Equal("P1Win", play.State);
+
+                // Player two's Start leaves the result as player one's does, with the race reset.
+                play.Press(2, "start");
+                Assert.Equal("mainMenu", play.State);
+                Assert.Equal(0, play.Get<int>("turn"));
+                Assert.False(play.Get<bool>("timed"));
+
+                // A tie at the time-out has no winner.
+                play.Choose(3);
+                play.Press(2, "start");
+                Play.Paint(play.Get<Grid>("grid"), Color.Red, Color.Yellow);
+                Play.Paint(play.Get<Grid>("grid2"), Color.Red, Color.Yellow);
+                play.Press(1, "x");
+                play.Press(2, "x");
+                play.UpdateAt(play.Get<TimeSpan>("timeStart") + TimeSpan.FromSeconds(45));
+                Assert.Equal("Lose", play.State);
             }
         }
 

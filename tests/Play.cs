@@ -49,11 +49,11 @@ namespace Flood.Tests
         }
 
         /// <summary>
-        /// Runs Game1's Update once at a given game time, for what waits on the clock.
+        /// Runs Game1's Update once at a given game time and frame step, for what waits on the clock.
         /// </summary>
-        public void UpdateAt(TimeSpan total)
+        public void UpdateAt(TimeSpan total, TimeSpan elapsed = default(TimeSpan))
         {
-            typeof(Game1).GetMethod("Update", Private).Invoke(Game, new object[] { new GameTime(total, TimeSpan.Zero) });
+            typeof(Game1).GetMethod("Update", Private).Invoke(Game, new object[] { new GameTime(total, elapsed) });
         }
 
         public void Press(int pad, string button)
