@@ -500,6 +500,8 @@ namespace Flood
                                 grid.grid[c.x, c.y].flooded = true;
                             }
                         }
+                        // a region that turns back up or left is followed to its end
+                        CheckTiles(flooded, newColor);
                     }
                 }
             }
@@ -522,6 +524,7 @@ namespace Flood
                                     grid2.grid[c.x, c.y].flooded = true;
                                 }
                             }
+                            CheckTiles2(flooded, newColor2);
                         }
                     }
                 }

@@ -48,6 +48,18 @@ namespace Flood.Tests
                 Assert.False(grid.grid[5, 5].flooded);
                 Assert.False(grid.grid[0, 1].flooded);
                 Assert.Equal("Game", play.State);
+
+                // The corner's starting region is flooded to its end as the game starts.
+                Play.Paint(grid, Color.Red, Color.Blue);
+                for (int i = 0; i < path.GetLength(0); i++)
+                {
+                    grid.grid[path[i, 0], path[i, 1]].color = Color.Blue;
+                }
+                play.Game.UpdateGrid();
+                for (int i = 0; i < path.GetLength(0); i++)
+                {
+                    Assert.True(grid.grid[path[i, 0], path[i, 1]].flooded);
+                }
             }
         }
 
