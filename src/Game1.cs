@@ -312,11 +312,9 @@ namespace Flood
                     }
 
                     PlayerIndex possible = (PlayerIndex)i;
-                    GamePadState temp;
-                    temp = GamePad.GetState(possible);
 
                     // Assign controller if there is input
-                    if (temp.IsButtonDown(Buttons.Start))
+                    if (GamePad.GetState(possible).IsButtonDown(Buttons.Start))
                     {
                         this.player2 = possible;
                         assigned2 = true;
