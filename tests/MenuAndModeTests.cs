@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Flood.Tests
 {
-    public class JobTests
+    public class MenuAndModeTests
     {
         static readonly string[] TrialMenu = { "Single Player", "Color Mode", "Timed Mode", "Multiplayer", "Instructions", "Credits", "Buy Full Game", "Exit" };
 
